@@ -29,7 +29,7 @@ namespace com.fy.sdk
         };
 
         /// <summary>The store's products by product_id.</summary>
-        public static readonly Dictionary<string, JObject> Store = new Dictionary<string, JObject>();
+        private static readonly Dictionary<string, JObject> store = new Dictionary<string, JObject>();
 
         public static bool Pays;
 
@@ -46,7 +46,7 @@ namespace com.fy.sdk
 
         public static void AddProduct(string productId, string title, string price, string currencyCode, string desc)
         {
-            Store[productId] = new JObject
+            store[productId] = new JObject
             {
                 ["product_id"] = productId,
                 ["title"] = title,
@@ -142,15 +142,15 @@ namespace com.fy.sdk
                     break;
                 case "queryLocalProducts":
                     string products = (string)data["products"];
-                    string[] asked = string.IsNullOrEmpty(products) ? Store.Keys.ToArray() : products.Split(',');
-                    if (asked.Any(id => !Store.ContainsKey(id)))
+                    string[] asked = string.IsNullOrEmpty(products) ? store.Keys.ToArray() : products.Split(',');
+                    if (asked.Any(id => !store.ContainsKey(id)))
                     {
                         Send("JaldaRixBridgeCallback", "JaldaRixQueryLocalProductsCallback", "12001", "unknown product", new JObject());
                         break;
                     }
                     Send("JaldaRixBridgeCallback", "JaldaRixQueryLocalProductsCallback", "0", "query success", new JObject
                     {
-                        ["local_product_infos"] = new JArray(asked.Select(id => Store[id])),
+                        ["local_product_infos"] = new JArray(asked.Select(id => store[id])),
                     });
                     break;
                 case "doExitGame":
