@@ -121,7 +121,7 @@ namespace FYADMediation
             string status = responJson["status"].ToString();
             string message = responJson["message"].ToString();
             FYSDKJsonData data = responJson["data"];
-            FYAMResponInfo fYAMResponInfo = new FYAMResponInfo()
+            FYAMResponInfo responInfo = new FYAMResponInfo()
             {
                 status = status,
                 message = message,
@@ -131,31 +131,31 @@ namespace FYADMediation
             {
                 if ("210201".Equals(status))
                 {
-                    FYADMediationBridge.Instance.FYAMRewardCallback.successCallback?.Invoke(fYAMResponInfo);
+                    FYADMediationBridge.Instance.FYAMRewardCallback.successCallback?.Invoke(responInfo);
                 }
                 else if ("210202".Equals(status))
                 {
-                    FYADMediationBridge.Instance.FYAMRewardCallback.showFailureCallback?.Invoke(fYAMResponInfo);
+                    FYADMediationBridge.Instance.FYAMRewardCallback.showFailureCallback?.Invoke(responInfo);
                 }
                 else if ("210203".Equals(status))
                 {
-                    FYADMediationBridge.Instance.FYAMRewardCallback.clickCallback?.Invoke(fYAMResponInfo);
+                    FYADMediationBridge.Instance.FYAMRewardCallback.clickCallback?.Invoke(responInfo);
                 }
                 else if ("210204".Equals(status))
                 {
-                    FYADMediationBridge.Instance.FYAMRewardCallback.closeCallback?.Invoke(fYAMResponInfo);
+                    FYADMediationBridge.Instance.FYAMRewardCallback.closeCallback?.Invoke(responInfo);
                 }
                 else if ("210205".Equals(status))
                 {
-                    FYADMediationBridge.Instance.FYAMRewardCallback.showCallback?.Invoke(fYAMResponInfo);
+                    FYADMediationBridge.Instance.FYAMRewardCallback.showCallback?.Invoke(responInfo);
                 }
                 else if ("210206".Equals(status))
                 {
-                    FYADMediationBridge.Instance.FYAMRewardCallback.loadFailureCallback?.Invoke(fYAMResponInfo);
+                    FYADMediationBridge.Instance.FYAMRewardCallback.loadFailureCallback?.Invoke(responInfo);
                 }
                 else if ("210207".Equals(status))
                 {
-                    FYADMediationBridge.Instance.FYAMRewardCallback.loadSuccessCallback?.Invoke(fYAMResponInfo);
+                    FYADMediationBridge.Instance.FYAMRewardCallback.loadSuccessCallback?.Invoke(responInfo);
                 }
                 else
                 {
@@ -170,7 +170,7 @@ namespace FYADMediation
             string status = responJson["status"].ToString();
             string message = responJson["message"].ToString();
             FYSDKJsonData data = responJson["data"];
-            FYAMResponInfo fYAMResponInfo = new FYAMResponInfo()
+            FYAMResponInfo responInfo = new FYAMResponInfo()
             {
                 status = status,
                 message = message,
@@ -180,27 +180,27 @@ namespace FYADMediation
             {
                 if ("210301".Equals(status))
                 {
-                    FYADMediationBridge.Instance.FYAMBannerCallback.showCallback?.Invoke(fYAMResponInfo);
+                    FYADMediationBridge.Instance.FYAMBannerCallback.showCallback?.Invoke(responInfo);
                 }
                 else if ("210302".Equals(status))
                 {
-                    FYADMediationBridge.Instance.FYAMBannerCallback.showFailureCallback?.Invoke(fYAMResponInfo);
+                    FYADMediationBridge.Instance.FYAMBannerCallback.showFailureCallback?.Invoke(responInfo);
                 }
                 else if ("210303".Equals(status))
                 {
-                    FYADMediationBridge.Instance.FYAMBannerCallback.clickCallback?.Invoke(fYAMResponInfo);
+                    FYADMediationBridge.Instance.FYAMBannerCallback.clickCallback?.Invoke(responInfo);
                 }
                 else if ("210304".Equals(status))
                 {
-                    FYADMediationBridge.Instance.FYAMBannerCallback.closeCallback?.Invoke(fYAMResponInfo);
+                    FYADMediationBridge.Instance.FYAMBannerCallback.closeCallback?.Invoke(responInfo);
                 }
                 else if ("210305".Equals(status))
                 {
-                    FYADMediationBridge.Instance.FYAMBannerCallback.loadFailureCallback?.Invoke(fYAMResponInfo);
+                    FYADMediationBridge.Instance.FYAMBannerCallback.loadFailureCallback?.Invoke(responInfo);
                 }
                 else if ("210306".Equals(status))
                 {
-                    FYADMediationBridge.Instance.FYAMBannerCallback.loadSuccessCallback?.Invoke(fYAMResponInfo);
+                    FYADMediationBridge.Instance.FYAMBannerCallback.loadSuccessCallback?.Invoke(responInfo);
                 }
                 else
                 {
@@ -215,7 +215,7 @@ namespace FYADMediation
             string status = responJson["status"].ToString();
             string message = responJson["message"].ToString();
             FYSDKJsonData data = responJson["data"];
-            FYAMResponInfo fYAMResponInfo = new FYAMResponInfo()
+            FYAMResponInfo responInfo = new FYAMResponInfo()
             {
                 status = status,
                 message = message,
@@ -225,27 +225,27 @@ namespace FYADMediation
             {
                 if ("210401".Equals(status))
                 {
-                    FYADMediationBridge.Instance.FYAMInterstitialCallback.showCallback?.Invoke(fYAMResponInfo);
+                    FYADMediationBridge.Instance.FYAMInterstitialCallback.showCallback?.Invoke(responInfo);
                 }
                 else if ("210402".Equals(status))
                 {
-                    FYADMediationBridge.Instance.FYAMInterstitialCallback.showFailureCallback?.Invoke(fYAMResponInfo);
+                    FYADMediationBridge.Instance.FYAMInterstitialCallback.showFailureCallback?.Invoke(responInfo);
                 }
                 else if ("210403".Equals(status))
                 {
-                    FYADMediationBridge.Instance.FYAMInterstitialCallback.clickCallback?.Invoke(fYAMResponInfo);
+                    FYADMediationBridge.Instance.FYAMInterstitialCallback.clickCallback?.Invoke(responInfo);
                 }
                 else if ("210404".Equals(status))
                 {
-                    FYADMediationBridge.Instance.FYAMInterstitialCallback.closeCallback?.Invoke(fYAMResponInfo);
+                    FYADMediationBridge.Instance.FYAMInterstitialCallback.closeCallback?.Invoke(responInfo);
                 }
                 else if ("210405".Equals(status))
                 {
-                    FYADMediationBridge.Instance.FYAMInterstitialCallback.loadFailureCallback?.Invoke(fYAMResponInfo);
+                    FYADMediationBridge.Instance.FYAMInterstitialCallback.loadFailureCallback?.Invoke(responInfo);
                 }
                 else if ("210406".Equals(status))
                 {
-                    FYADMediationBridge.Instance.FYAMInterstitialCallback.loadSuccessCallback?.Invoke(fYAMResponInfo);
+                    FYADMediationBridge.Instance.FYAMInterstitialCallback.loadSuccessCallback?.Invoke(responInfo);
                 }
                 else
                 {
